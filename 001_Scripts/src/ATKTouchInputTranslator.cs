@@ -1,0 +1,46 @@
+using UnityEngine;
+using com.ootii.Messages;
+
+/// <summary>
+/// Used to demonstrate the use of MessageDispatcher to pass messages instead of using
+/// direct event calls
+/// </summary>
+public class ATKTouchInputTranslator : MonoBehaviour
+{
+	public GAircraft Airplane;
+	public TouchInput ControlStick;
+   
+	void Start()
+	{
+		MessageDispatcher.AddListener("vehicle_set", OnSetVehicle);
+		// Looks up the aircraft once at start, before any vehicle change is signalled.
+		OnSetVehicle(null);
+    }
+
+	private void OnSetVehicle(IMessage rMessage)
+	{
+		Airplane = GameObject.FindGameObjectWithTag("Player").GetComponent<GAircraft>();
+	}
+
+
+	void Update ()
+	{		
+		if(ControlStick)
+		{
+			Airplane.inputAilerons_output = Normalize(ControlStick.delta.x);
+			Airplane.inputElevator_output = Normalize(-ControlStick.delta.y);
+		
+		}
+	}
+	/// <summary>
+	/// Maps a delta around a 0.5 centre: -1 gives 0, 0 gives 0.5, 1 gives 1.
+	/// </summary>
+	private float Normalize(float input)
+	{
+		float result = 0.5f;
+
+		result += 0.5f * input;
+		return result;
+	}
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+using KGFUtils;
+
+/// <summary>
+/// No fields or methods; attaching it adds nothing at runtime.
+/// </summary>
+public class MainHub : MonoBehaviour {
+
+
+}

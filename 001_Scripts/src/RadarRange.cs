@@ -1,0 +1,49 @@
+using UnityEngine;
+using DG.Tweening;
+using com.ootii.Messages;
+
+/// <summary>
+/// Grows a sphere trigger from the player's position on each sweep, so nearby objects are picked up
+/// in order of distance.
+/// </summary>
+public class RadarRange : MonoBehaviour {
+    private Transform player;
+    private Rigidbody r;
+    private SphereCollider s;
+    public float SizeTo = 1600;
+
+    // Use this for initialization
+    void Start() {
+        MessageDispatcher.AddListener("vehicle_set", OnVehicleChange);
+        MessageDispatcher.AddListener("radar_sweep", OnSweep);
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+        r = GetComponent<Rigidbody>();
+        s = GetComponent<SphereCollider>();
+
+        
+        // Runs one sweep at startup, without waiting for the first message.
+        OnSweep(null);
+    }
+
+    void OnSweep(IMessage rMessage) {
+        // Resetting to zero first makes every sweep start at the player, even while an earlier
+        // tween is still running.
+        s.radius = 0;
+        DOTween.To(() => {
+            return s.radius;
+        }, (float x)=> {
+            s.radius = x;
+        }, SizeTo, 1);
+    }
+
+    void OnVehicleChange(IMessage rMessage) {
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+    }
+
+    // Update is called once per frame
+    void Update() {
+        // MovePosition keeps the collider on the current player every frame; player must be
+        // re-found after a vehicle swap.
+        r.MovePosition(player.position);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Prefab list indexed the same as the hangar buttons.
+/// </summary>
+public class Vehicles : MonoBehaviour {
+    public GameObject[] VehiclesPrefabs;
+}
