@@ -39,8 +39,7 @@ public class ATKAccInputTranslator : MonoBehaviour {
         calY = YOutput.Evaluate(calY);
         float calX = Normalize(Input.acceleration.x, limitXMin, limitX);
         calX = Mathf.Clamp(calX, 0, 1);
-        // The X axis also uses YOutput, so XOutput has no effect.
-        calX = YOutput.Evaluate(calX);
+        calX = XOutput.Evaluate(calX);
 
         Airplane.inputAilerons_output = calX;
         Airplane.inputElevator_output = calY;

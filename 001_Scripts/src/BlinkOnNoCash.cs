@@ -3,7 +3,6 @@ using com.ootii.Messages;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 public class BlinkOnNoCash : MonoBehaviour {
 

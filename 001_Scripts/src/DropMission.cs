@@ -136,8 +136,20 @@ public class DropMission : IMissionHandler
         set { currentMission = value; }
     }
 
+    /// <summary>
+    /// Hides every checkpoint, strips what this mission added and turns drop zones back into plain
+    /// checkpoints, so the mission can be taken again.
+    /// </summary>
     public void ClearUp()
     {
+        foreach (Checkpoint cp in currentMission.CheckPoints)
+        {
+            cp.Hide();
+            cp.Type = CheckPointType.CheckPoint;
+            GameObject.Destroy(cp.GetComponent<PassTroughTrigger>());
+            GameObject.Destroy(cp.GetComponent<ShowActionButton>());
+        }
+        MessageDispatcher.SendMessage("hide_action_button");
         MessageDispatcher.RemoveListener("time_event_zero", OnTimerZero);
     }
 }

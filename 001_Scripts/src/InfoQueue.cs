@@ -35,7 +35,7 @@ public class InfoQueue
         }
     }
 
-    public static void AddMessage(string msg, uint color, uint priority=0, bool Immediate = false)
+    public static void AddMessage(string msg, uint color = 0xFF, uint priority=0, bool Immediate = false)
     {
         Init();
         InfoMessage inf = new InfoMessage();

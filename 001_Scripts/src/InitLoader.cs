@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using com.ootii.Messages;
 public class InitLoader:MonoBehaviour{
 

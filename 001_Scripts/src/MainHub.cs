@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using KGFUtils;
 
 /// <summary>
 /// No fields or methods; attaching it adds nothing at runtime.

@@ -54,6 +54,8 @@ public class PlaneState : MonoBehaviour
             if(CrashPartclesPrefab != null)
             {
                 var crashParticlesObj = (GameObject)Instantiate(CrashPartclesPrefab, Vector3.zero, Quaternion.identity);
+                // GameHandler's respawn finds and removes it by this name.
+                crashParticlesObj.name = "CrashParticles";
                 Transform crashParticlesTransform = crashParticlesObj.transform;
                 crashParticlesTransform.SetParent(aircraft.transform, false);
             }

@@ -97,8 +97,10 @@ public class RingMission : IMissionHandler
 
     public void OnCheckPoint(int id = -1)
     {
-        // Each trigger entry counts. The ring trigger stays armed, so re-entering the same ring
-        // adds to the count again.
+        // A passed ring is destroyed and forgotten, so each ring counts once.
+        if (rings[id] == null) return;
+        OnDestroyRing(rings[id]);
+        rings[id] = null;
         currentCount++;
         currentMission.CheckPoints[id].Hide();
         currentMission.CheckPoints[id].HideBeacon();

@@ -2,7 +2,7 @@ using UnityEngine;
 using com.ootii.Messages;
 
 /// <summary>
-/// Raises show/hide messages only for the Player entering or leaving an INFO checkpoint on this
+/// Raises show/hide messages only for the Player entering or leaving a drop zone checkpoint on this
 /// object.
 /// </summary>
 public class ShowActionButton : MonoBehaviour {
@@ -13,7 +13,7 @@ public class ShowActionButton : MonoBehaviour {
         
         Checkpoint Chk = GetComponent<Checkpoint>();
         // Other checkpoint types, or no Checkpoint at all, send nothing.
-        if(Chk!=null && Chk.Type == CheckPointType.INFO) {
+        if(Chk!=null && Chk.Type == CheckPointType.DropZone) {
             MessageDispatcher.SendMessage(new CheckPointMessageEvent() {
                 Type = "show_action_button",
                 ChkPoint = Chk,
@@ -28,7 +28,7 @@ public class ShowActionButton : MonoBehaviour {
         }
 
         Checkpoint Chk = GetComponent<Checkpoint>();
-        if (Chk != null && Chk.Type == CheckPointType.INFO) {
+        if (Chk != null && Chk.Type == CheckPointType.DropZone) {
             MessageDispatcher.SendMessage(new CheckPointMessageEvent() {
                 Type = "hide_action_button",
                 ChkPoint = Chk,

@@ -77,8 +77,10 @@ public class Timer : MonoBehaviour {
         if(CapZero && CurrentTime<0) {
             CurrentTime = 0;
             Pause();
-            // OnZero is a static event; a null check is needed if nothing subscribes.
-            OnZero();
+            // OnZero is a static event and may have no listener.
+            if (OnZero != null) {
+                OnZero();
+            }
         }
 
 

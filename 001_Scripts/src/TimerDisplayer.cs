@@ -41,6 +41,8 @@ public class TimerDisplayer : MonoBehaviour {
         // Kept so Hide can undo the red set at zero.
         c = t.color;
         timer.Time = m.Time;
+        // OnStop paused the timer, so each timed mission runs it again.
+        timer.Run();
         gameObject.SetActive(true);
     }
 

@@ -75,6 +75,7 @@ public class TutorialLevel : IMissionHandler
         if (currentMission.CheckPoints[id].LocationType == CheckPointLocationType.Grounded)
         {
             checkForGrounded = true;
+            isGrounded = false;
         }
         else
         {
@@ -128,8 +129,7 @@ public class TutorialLevel : IMissionHandler
     bool isGrounded = false;
 
     /// <summary>
-    /// isGrounded is never reset here, so after one landing, any later Grounded checkpoint advances
-    /// as soon as it is entered.
+    /// Entering a Grounded checkpoint clears isGrounded, so only a landing made inside it advances.
     /// </summary>
     public void Update()
     {

@@ -47,7 +47,7 @@ public class LandmarkEvent
     public const string SHOW = "show";
     public const string EMPTY = "empty";
 }
-public class MissionEvents
+public partial class MissionEvents
 {
     public const string CHECK_POINT_ENTER = "check_point_enter";
     public const string CHECK_POINT_EXIT = "check_point_exit";

@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using UnityEngine.Analytics;
 
 namespace Assets.Scripts
 {
@@ -9,7 +8,7 @@ namespace Assets.Scripts
     /// <summary>
     ///  Check Point Mission.
     /// </summary>
-    public class CheckPointMission : IMissionHandler
+    public class CheckPointMission : global::IMissionHandler
     {
         Mission currentMission;
         private int currentCheckPoint;

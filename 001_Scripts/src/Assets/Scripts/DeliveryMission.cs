@@ -11,7 +11,7 @@ namespace Assets.Scripts
     /// Like the checkpoint mission, but grounded checkpoints need a landing below speed 13 instead
     /// of a fly-through.
     /// </summary>
-    public class DeliveryMission : IMissionHandler
+    public class DeliveryMission : global::IMissionHandler
     {
         Mission currentMission;
         private int currentCheckPoint;
@@ -145,19 +145,18 @@ namespace Assets.Scripts
 
 
         /// <summary>
-        /// Cleans only the current checkpoint; earlier ones were already cleared by Next as the
-        /// mission moved on.
+        /// Hides every checkpoint and strips the triggers and landing checkers this mission added,
+        /// so the mission can be taken again.
         /// </summary>
         public void ClearUp()
         {
             MessageDispatcher.RemoveListener("time_event_zero", OnTimerZero);
 
-            currentMission.CheckPoints[currentCheckPoint].Hide();
-            Object.Destroy(currentMission.CheckPoints[currentCheckPoint].GetComponent<PassTroughTrigger>());
-
-            if (currentMission.CheckPoints[currentCheckPoint].GetComponent<GroundedCheckPointChecker>() != null)
+            foreach (Checkpoint cp in currentMission.CheckPoints)
             {
-                Object.Destroy(currentMission.CheckPoints[currentCheckPoint].GetComponent<GroundedCheckPointChecker>());
+                cp.Hide();
+                Object.Destroy(cp.GetComponent<PassTroughTrigger>());
+                Object.Destroy(cp.GetComponent<GroundedCheckPointChecker>());
             }
         }
     }

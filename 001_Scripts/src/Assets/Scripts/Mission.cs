@@ -327,7 +327,7 @@ public class Mission : MonoBehaviour
     }
 }
 
-public class MissionEvents
+public partial class MissionEvents
 {
     public const string INIT = "mission_init";
     public const string MISSION_INVITE = "show_mission_invite";

@@ -1,0 +1,6 @@
+public enum TimeRecordStat
+{
+    FASTER,
+    SLOWER,
+    TIED
+}

@@ -1,0 +1,22 @@
+// Stand-in for Unity Standard Assets' AutoCam: a follow camera that keeps to its target's position
+// and rotation; m_FollowVelocity is kept as set.
+using UnityEngine;
+
+namespace UnityStandardAssets.Cameras
+{
+    public class AutoCam : MonoBehaviour
+    {
+        public Transform m_Target;
+        public bool m_FollowVelocity;
+
+        void LateUpdate()
+        {
+            if (m_Target == null)
+            {
+                return;
+            }
+            transform.position = m_Target.position;
+            transform.rotation = m_Target.rotation;
+        }
+    }
+}
