@@ -47,8 +47,9 @@ public class PlaneState : MonoBehaviour
         if( !hasCrashed && aircraft.isCrashed)
         {
             hasCrashed = true;
-            MessageDispatcher.SendMessage("aircraft_crash");
+            // Failed goes first, so the stamp ends on "Crashed!" rather than "Failed".
             MessageDispatcher.SendMessage("failed_mission");
+            MessageDispatcher.SendMessage("aircraft_crash");
             MessageDispatcher.SendMessage("time_event_stop");
 
             if(CrashPartclesPrefab != null)

@@ -12,7 +12,7 @@ public class TimerDisplayer : MonoBehaviour {
         t = GetComponent<Text>();
         timer = GetComponent<Timer>();
 
-        // A static event, so it is not tied to this timer instance.
+        // A static event, so it is not tied to this timer instance; OnDestroy takes the handler off again.
         Timer.OnZero += Timer_OnZero;
 
         MessageDispatcher.AddListener("time_event_start", OnStart);
@@ -20,6 +20,11 @@ public class TimerDisplayer : MonoBehaviour {
 
         gameObject.SetActive(false);
 	}
+
+    void OnDestroy()
+    {
+        Timer.OnZero -= Timer_OnZero;
+    }
 
     void OnStop(IMessage rMessage)
     {

@@ -27,6 +27,12 @@ public class UniPurchase : MonoBehaviour
         items = Unibiller.AllPurchasableItems;
     }
 
+    // The purchase event is static: a store left behind by a level reload must not grant again.
+    void OnDestroy()
+    {
+        Unibiller.onPurchaseCompleteEvent -= OnPurchased;
+    }
+
     void OnPurchased ( PurchaseEvent obj )
     {
         
