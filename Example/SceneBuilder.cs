@@ -390,7 +390,10 @@ public static class SceneBuilder
         pop.OnIn = new UnityEvent();
         s.CashText = Label("Cash", cashPanel.transform, "00000000");
         s.CashText.gameObject.AddComponent<CashUpdater>();
-        s.CashText.gameObject.AddComponent<BlinkOnNoCash>().BlinkTo = Color.red;
+        BlinkOnNoCash blink = s.CashText.gameObject.AddComponent<BlinkOnNoCash>();
+        blink.BlinkTo = Color.red;
+        // An even count of yoyo legs ends on the text's own colour.
+        blink.BlinkAmount = 4;
 
         GameObject nitroBar = Ui("NitroBar", hud);
         for (int i = 0; i < 20; i++)
@@ -439,11 +442,13 @@ public static class SceneBuilder
         s.SoundControl.IsSound = true;
         s.SoundControl.SpriteSwap = Swap(s.SoundButton.gameObject);
         s.SoundButton.onClick.AddListener(s.SoundControl.SwitchSound);
+        s.SoundButton.onClick.AddListener(s.SoundControl.SpriteSwap.Swap);
         s.MusicButton = Btn("MusicButton", hud, null);
         s.MusicControl = s.MusicButton.gameObject.AddComponent<AudioUIControl>();
         s.MusicControl.IsMusic = true;
         s.MusicControl.SpriteSwap = Swap(s.MusicButton.gameObject);
         s.MusicButton.onClick.AddListener(s.MusicControl.SwitchMusic);
+        s.MusicButton.onClick.AddListener(s.MusicControl.SpriteSwap.Swap);
 
         GameObject cam = Img("CameraButton", hud).gameObject;
         Swap(cam);
@@ -452,6 +457,7 @@ public static class SceneBuilder
         s.CameraOptions = cam.AddComponent<CameraOptions>();
         s.CameraOptions.AutoCam = s.AutoCam;
         s.CameraToggle.onValueChanged.AddListener(s.CameraOptions.SwitchVelocity);
+        s.CameraToggle.onValueChanged.AddListener(cam.GetComponent<SwapSprite>().ToggleSwap);
 
         GameObject controls = Ui("Controls", canvas);
         s.Cockpit = controls.AddComponent<ATKCockpitInputTranslator>();
@@ -479,6 +485,8 @@ public static class SceneBuilder
 
         GameObject nitro = Img("NitroSwitch", controls.transform).gameObject;
         s.NitroSwitch = nitro.AddComponent<Toggle>();
+        // Off, as the aircraft's nitro starts: the first tap turns it on.
+        s.NitroSwitch.isOn = false;
         ColorToggle nitroLook = nitro.AddComponent<ColorToggle>();
         nitroLook.ToggleTo = Color.gray;
         s.NitroSwitch.onValueChanged.AddListener(s.Cockpit.SwitchNitro);
@@ -598,6 +606,8 @@ public static class SceneBuilder
         s.Quit.onClick.AddListener(() => s.GameHandler.Resume());
         s.Quit.onClick.AddListener(menu.Hide);
         s.Quit.gameObject.AddComponent<ShowOnMissionState>();
+        // Switched on with the menu, so its OnEnable looks at the state each time.
+        s.PauseButton.onClick.AddListener(() => s.Quit.gameObject.SetActive(true));
         s.Restart = Btn("Restart", s.PauseMenu.transform, () => s.GameHandler.Resume());
         s.Restart.onClick.AddListener(s.Restart.gameObject.AddComponent<ResetLevel>().Reset);
         s.MoreGames = Btn("MoreGames", s.PauseMenu.transform, null);

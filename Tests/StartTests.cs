@@ -21,4 +21,22 @@ public class StartTests : SceneTest
         Host.Frames(2);
         Assert.InRange(heard, 0.099f, 0.121f);
     }
+
+    [Fact]
+    public void ANewSaveGetsTheDefaultProfileOnTheHudAtTheFirstAirportAndASecondStartLoadsIt()
+    {
+        Start();
+        Assert.Equal("00000500", S.CashText.text);
+        Assert.Equal("15/20", S.NitroText.text);
+        Assert.Equal(15, S.Plane.inputThrottleNitroCount);
+        Assert.Equal(PlayState.FreeRoam, GameHandler.State);
+        Assert.Same(S.Airports[0], GameHandler.CurrentAirport);
+        Assert.Equal(15, Data.LoadProgress().Nitro);
+
+        Data.SaveProgress(new PlayerProfile { Cash = 1234, Nitro = 7 });
+        Start(folder: Application.persistentDataPath);
+        Assert.Equal("00001234", S.CashText.text);
+        Assert.Equal("7/20", S.NitroText.text);
+        Assert.Equal(7, S.Plane.inputThrottleNitroCount);
+    }
 }

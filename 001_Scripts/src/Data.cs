@@ -54,9 +54,10 @@ public class Data{
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + ".dat", FileMode.Open);
-            obj = (T)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + ".dat", FileMode.Open))
+            {
+                obj = (T)bf.Deserialize(file);
+            }
         }
 
         if (obj == null) return default(T);
@@ -72,9 +73,10 @@ public class Data{
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/PlayerProfile.dat", FileMode.Open);
-            profile = (PlayerProfile)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/PlayerProfile.dat", FileMode.Open))
+            {
+                profile = (PlayerProfile)bf.Deserialize(file);
+            }
         }
 
         return profile;

@@ -48,6 +48,7 @@ public class DisplayNitro : MonoBehaviour {
 			{
 				GameHandler.Profile.Nitro= (int) Mathf.Ceil(currentValue);
 				Data.SaveProgress(GameHandler.Profile);
+				MessageDispatcher.SendMessage("update_nitro");
 			}
 
 			ChangeDisplay();

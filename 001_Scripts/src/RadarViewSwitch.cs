@@ -49,7 +49,7 @@ public class RadarViewSwitch : MonoBehaviour {
     public void Switch(bool v) {
         // While a hide is still pending, a new switch is refused and the toggle is forced back
         // off.
-        if(IsHiding && !InRoutine) {
+        if(IsHiding && !CheckIsDone && !InRoutine) {
             StartCoroutine("LockCheck");
             t.isOn = false;
         } else {

@@ -119,7 +119,8 @@ public class SoundController : OnPauseTrigger {
         } else {
             if (audioSource) {
                 if (MuteOnPause) {
-                    audioSource.mute = false;
+                    // Back to the player's own mute setting.
+                    audioSource.mute = PlayerPrefs.GetInt(IsMusic ? "AudioConfig_Music" : "AudioConfig_Sound", 1) == 0;
                 } else {
                     audioSource.Play();
                 }

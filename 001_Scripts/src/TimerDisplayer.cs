@@ -7,6 +7,7 @@ public class TimerDisplayer : MonoBehaviour {
 	Text t;
     Timer timer;
     Color c;
+    Tween fade;
 	void Start () {
 
         t = GetComponent<Text>();
@@ -30,7 +31,7 @@ public class TimerDisplayer : MonoBehaviour {
     {
         timer.Pause();
         // Waits 2 seconds, fades out over 0.2 seconds, then Hide restores the colour.
-        t.DOFade(0, .2f).OnComplete(Hide).SetDelay(2);
+        fade = t.DOFade(0, .2f).OnComplete(Hide).SetDelay(2);
     }
 
     void Hide()
@@ -43,6 +44,9 @@ public class TimerDisplayer : MonoBehaviour {
     {
         // Only TimerMessageEvent carries Time; any other payload leaves m null.
         TimerMessageEvent m = rMessage as TimerMessageEvent;
+        // A mission taken again before the last stop's fade ends: the fade ends now, so it cannot
+        // hide this countdown.
+        if (fade != null) fade.Kill(true);
         // Kept so Hide can undo the red set at zero.
         c = t.color;
         timer.Time = m.Time;

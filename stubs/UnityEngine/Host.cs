@@ -72,7 +72,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A player's tap: pointer handlers of the object, then its button if it is interactable.
+        /// A player's tap: pointer handlers of the object, then its button or toggle if it is interactable.
         /// </summary>
         public static void Click(GameObject go)
         {
@@ -82,6 +82,8 @@ namespace UnityEngine
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(e);
             UI.Button b = go.GetComponent<UI.Button>();
             if (b != null && b.interactable && b.isActiveAndEnabled) b.onClick.Invoke();
+            UI.Toggle t = go.GetComponent<UI.Toggle>();
+            if (t != null && t.interactable && t.isActiveAndEnabled) t.isOn = !t.isOn;
         }
 
         public static void Frames(int n, float dt = 0.02f)
