@@ -147,10 +147,9 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects)
+            foreach (GameObject g in objects.ToArray())
             {
-                g.destroyed = true;
-                foreach (Component c in g.components) c.destroyed = true;
+                if (g.transform.parent == null) DestroyNow(g);
             }
             objects.Clear();
             behaviours.Clear();
