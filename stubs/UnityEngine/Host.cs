@@ -411,11 +411,16 @@ namespace UnityEngine
             Object mapped;
             if (o != null && map.TryGetValue(o, out mapped)) return mapped;
             Array a = value as Array;
-            if (a != null && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
+            if (a != null)
             {
                 Array copy = (Array)a.Clone();
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
                 return copy;
+            }
+            // A plain serializable class is copied, as each clone gets its own.
+            if (value != null && ReferenceEquals(o, null) && !(value is string) && value.GetType().IsClass && value.GetType().IsSerializable)
+            {
+                return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
             }
             return value;
         }
