@@ -189,8 +189,13 @@ public static class SceneBuilder
             Airport("Airport B", airports, new Vector3(3000, 0, 0))
         };
 
-        s.Analytics = Obj("Analytics", null, Vector3.zero).AddComponent<Analytics>();
-        s.Analytics.gameObject.AddComponent<DontDestroyOnLoad>();
+        // Kept across level loads: a reload finds the one already there.
+        s.Analytics = Analytics.gua;
+        if (s.Analytics == null)
+        {
+            s.Analytics = Obj("Analytics", null, Vector3.zero).AddComponent<Analytics>();
+            s.Analytics.gameObject.AddComponent<DontDestroyOnLoad>();
+        }
 
         s.Ground = Obj("Ground", null, Vector3.zero);
         s.Ground.tag = "Ground";
