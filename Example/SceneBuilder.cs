@@ -442,18 +442,10 @@ public static class SceneBuilder
         s.ShopButton = Btn("ShopButton", hud, null);
         s.PauseButton = Btn("PauseButton", hud, null);
 
-        s.SoundButton = Btn("SoundButton", hud, null);
-        s.SoundControl = s.SoundButton.gameObject.AddComponent<AudioUIControl>();
-        s.SoundControl.IsSound = true;
-        s.SoundControl.SpriteSwap = Swap(s.SoundButton.gameObject);
-        s.SoundButton.onClick.AddListener(s.SoundControl.SwitchSound);
-        s.SoundButton.onClick.AddListener(s.SoundControl.SpriteSwap.Swap);
-        s.MusicButton = Btn("MusicButton", hud, null);
-        s.MusicControl = s.MusicButton.gameObject.AddComponent<AudioUIControl>();
-        s.MusicControl.IsMusic = true;
-        s.MusicControl.SpriteSwap = Swap(s.MusicButton.gameObject);
-        s.MusicButton.onClick.AddListener(s.MusicControl.SwitchMusic);
-        s.MusicButton.onClick.AddListener(s.MusicControl.SpriteSwap.Swap);
+        s.SoundControl = AudioButton("SoundButton", hud, false);
+        s.SoundButton = s.SoundControl.GetComponent<Button>();
+        s.MusicControl = AudioButton("MusicButton", hud, true);
+        s.MusicButton = s.MusicControl.GetComponent<Button>();
 
         GameObject cam = Img("CameraButton", hud).gameObject;
         Swap(cam);
@@ -738,6 +730,21 @@ public static class SceneBuilder
     /// <summary>
     /// A SwapSprite on g's Image, showing its first sprite as the editor leaves it.
     /// </summary>
+    /// <summary>
+    /// A mute button: a click switches the sound or the music and swaps the icon.
+    /// </summary>
+    static AudioUIControl AudioButton(string name, Transform parent, bool music)
+    {
+        Button b = Btn(name, parent, null);
+        AudioUIControl control = b.gameObject.AddComponent<AudioUIControl>();
+        control.IsMusic = music;
+        control.IsSound = !music;
+        control.SpriteSwap = Swap(b.gameObject);
+        b.onClick.AddListener(music ? (UnityAction)control.SwitchMusic : control.SwitchSound);
+        b.onClick.AddListener(control.SpriteSwap.Swap);
+        return control;
+    }
+
     static SwapSprite Swap(GameObject g)
     {
         SwapSprite swap = g.AddComponent<SwapSprite>();

@@ -342,9 +342,7 @@ namespace DG.Tweening
         public static Tween DOColor(this Graphic target, Color endValue, float duration)
         {
             Color start = endValue;
-            return new Tween(target, duration, () => start = target.color, p => target.color = new Color(
-                start.r + (endValue.r - start.r) * p, start.g + (endValue.g - start.g) * p,
-                start.b + (endValue.b - start.b) * p, start.a + (endValue.a - start.a) * p));
+            return new Tween(target, duration, () => start = target.color, p => target.color = Color.Lerp(start, endValue, p));
         }
     }
 }

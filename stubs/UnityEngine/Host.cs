@@ -232,7 +232,8 @@ namespace UnityEngine
                 if (nowActive && go.activeInHierarchy) Wake(mb);
                 else if (!nowActive) Sleep(mb);
             }
-            if (nowActive) coroutines.RemoveAll(r => !r.Owner.gameObject.activeInHierarchy);
+            // A deactivated object's coroutines stop, as in Unity.
+            if (!nowActive) coroutines.RemoveAll(r => r.Owner.gameObject == go);
             foreach (Transform child in go.transform.children.ToArray())
             {
                 if (child.gameObject.selfActive) ActiveChanged(child.gameObject, nowActive);

@@ -102,7 +102,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            HasKey(key);
+            if (ints == null) Load();
             ints[key] = value;
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, int> kv in ints) lines.Add(kv.Key + "=" + kv.Value);
