@@ -17,8 +17,7 @@ public class AircraftShopTests : SceneTest
     /// </summary>
     Scene StartWith(int cash, int nitro = 15)
     {
-        string folder = Path.Combine(Path.GetTempPath(), "flight-tests", Guid.NewGuid().ToString("N"), "save");
-        Application.persistentDataPath = folder;
+        string folder = NewFolder();
         Data.SaveProgress(new PlayerProfile { Cash = cash, Nitro = nitro });
         return Start(folder: folder);
     }
@@ -51,11 +50,6 @@ public class AircraftShopTests : SceneTest
         Assert.True(Player.WaitUntil(() => Player.Aircraft.speed < 10, 5));
         Player.Frame();
         S.Cockpit.Brake = false;
-    }
-
-    static int Played(string clip)
-    {
-        return GameHandler.Instance.GetComponent<AudioSource>().PlayedClips.Count(c => c.name == clip);
     }
 
     [Fact]
@@ -134,7 +128,7 @@ public class AircraftShopTests : SceneTest
         Assert.False(Locked(0));
         Assert.True(Locked(1));
 
-        Start(folder: Application.persistentDataPath);
+        Restart();
         Assert.False(Locked(0));
         Assert.True(Locked(1));
     }
@@ -213,8 +207,7 @@ public class AircraftShopTests : SceneTest
     [Fact]
     public void LocksOfAnOlderSaveLoadAndGrowForAddedAircraft()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "flight-tests", Guid.NewGuid().ToString("N"), "save");
-        Application.persistentDataPath = folder;
+        string folder = NewFolder();
         Data.SaveObject(new LockData { Data = new[] { true, true } }, "CraftLocks");
         Start(folder: folder);
         Assert.False(S.HangarButtons[1].transform.FindChild("Lock").gameObject.activeSelf);
@@ -280,7 +273,7 @@ public class AircraftShopTests : SceneTest
         Player.Wait(10);
         float cruise = plane.speed;
         Assert.Equal(5, Lit());
-        S.NitroSwitch.isOn = true;
+        Host.Click(S.NitroSwitch.gameObject);
         Player.Wait(2.5f);
         Assert.Equal(3, plane.inputThrottleNitroCount);
         Assert.Equal(3, Lit());

@@ -104,14 +104,14 @@ public class GameUiTests : SceneTest
     {
         Start();
         Assert.False(S.AutoCam.m_FollowVelocity || S.CameraToggle.isOn);
-        Tap(S.CameraToggle);
+        Host.Click(S.CameraToggle.gameObject);
         Assert.True(S.AutoCam.m_FollowVelocity);
         Assert.Equal("CameraButtonOn", SpriteOf(S.CameraToggle));
 
         Restart();
         Assert.True(S.AutoCam.m_FollowVelocity && S.CameraToggle.isOn);
         Assert.Equal("CameraButtonOn", SpriteOf(S.CameraToggle));
-        Tap(S.CameraToggle);
+        Host.Click(S.CameraToggle.gameObject);
         Restart();
         Assert.False(S.AutoCam.m_FollowVelocity || S.CameraToggle.isOn);
         Assert.Equal("CameraButtonOff", SpriteOf(S.CameraToggle));
@@ -216,7 +216,7 @@ public class GameUiTests : SceneTest
         Assert.Equal(-60, cash.localPosition.y, 1);
         for (int i = 0; i < 2; i++)
         {
-            Tap(S.NitroSwitch);
+            Host.Click(S.NitroSwitch.gameObject);
             Assert.Equal(S.NitroSwitch.isOn ? Color.white : Color.gray, S.NitroSwitch.GetComponent<Image>().color);
         }
         Image handle = S.Throttle.GetComponent<SliderImageChanger>().img;
@@ -236,21 +236,21 @@ public class GameUiTests : SceneTest
     public void TheRadarSwitchHidesTheMarkersAndShowsThemAgainOnceTheHideHasFinished()
     {
         Start();
-        Tap(S.RadarToggle);
+        Host.Click(S.RadarToggle.gameObject);
         Assert.Equal("RadarSwitchOff", SpriteOf(S.RadarToggle));
         Assert.True(S.RadarSwitch.DisabledImage.activeSelf);
         Assert.All(S.Missions.Values, x => Assert.False(x.gameObject.activeSelf));
         Player.Wait(1.1f);
-        Tap(S.RadarToggle);
+        Host.Click(S.RadarToggle.gameObject);
         Assert.Equal("RadarSwitchOn", SpriteOf(S.RadarToggle));
         Assert.All(S.Missions.Values, x => Assert.True(x.gameObject.activeSelf));
 
         Player.Wait(1.5f);
-        Tap(S.RadarToggle);
-        Tap(S.RadarToggle);
+        Host.Click(S.RadarToggle.gameObject);
+        Host.Click(S.RadarToggle.gameObject);
         Assert.False(S.RadarToggle.isOn);
         Player.Wait(1.1f);
-        Tap(S.RadarToggle);
+        Host.Click(S.RadarToggle.gameObject);
         Assert.True(S.RadarToggle.isOn);
     }
 
@@ -307,29 +307,8 @@ public class GameUiTests : SceneTest
         Assert.Equal(TimeRecordStat.TIED, S.Timer.CompareTime("02:00:00", "02.00.00"));
     }
 
-    Scene Restart()
-    {
-        return Start(folder: Application.persistentDataPath);
-    }
-
-    int Played(string clip)
-    {
-        return S.GameHandler.GetComponent<AudioSource>().PlayedClips.Count(c => c.name == clip);
-    }
-
     static string SpriteOf(Component c)
     {
         return c.GetComponent<Image>().sprite.name;
-    }
-
-    /// <summary>
-    /// A player's tap on a toggle: it flips when interactable.
-    /// </summary>
-    static void Tap(Toggle t)
-    {
-        if (t.interactable)
-        {
-            t.isOn = !t.isOn;
-        }
     }
 }

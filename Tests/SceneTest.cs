@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +17,7 @@ public abstract class SceneTest
     {
         Host.Reset();
         Host.OnLog = (kind, text) => { };
-        folder = folder ?? Path.Combine(Path.GetTempPath(), "flight-tests", Guid.NewGuid().ToString("N"), "save");
+        folder = folder ?? NewFolder();
         Application.persistentDataPath = folder;
         if (tutorialDone)
         {
@@ -25,6 +26,32 @@ public abstract class SceneTest
         S = SceneBuilder.Build(folder);
         Player.Wait(0.5f);
         return S;
+    }
+
+    /// <summary>
+    /// A fresh save folder, made the persistent data path.
+    /// </summary>
+    protected static string NewFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "flight-tests", Guid.NewGuid().ToString("N"), "save");
+        Application.persistentDataPath = folder;
+        return folder;
+    }
+
+    /// <summary>
+    /// The next start of the game on the same save.
+    /// </summary>
+    protected Scene Restart()
+    {
+        return Start(folder: Application.persistentDataPath);
+    }
+
+    /// <summary>
+    /// How often the game's jingle player has played this clip.
+    /// </summary>
+    protected int Played(string clip)
+    {
+        return S.GameHandler.GetComponent<AudioSource>().PlayedClips.Count(c => c.name == clip);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ public class StartTests : SceneTest
     public void InitLoaderSavesADefaultProfileAndSendsTheCashUpdateAfterATenthOfASecond()
     {
         Host.Reset();
-        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "flight-tests", System.Guid.NewGuid().ToString("N"));
+        NewFolder();
         float heard = -1;
         MessageDispatcher.AddListener("update_cash", m => heard = Time.time);
         Host.BeginScene();
