@@ -37,7 +37,6 @@ namespace UnityEngine
         /// </summary>
         public static Action Level;
         public static List<string> Errors = new List<string>();
-        public static List<string> Logs = new List<string>();
         /// <summary>
         /// (kind, text) of each log line; when unset, lines are printed.
         /// </summary>
@@ -167,7 +166,6 @@ namespace UnityEngine
             Input.acceleration = Vector3.zero;
             Application.OpenedURLs.Clear();
             Errors.Clear();
-            Logs.Clear();
             loading = reload = false;
             Random.InitState(0);
         }
@@ -179,7 +177,6 @@ namespace UnityEngine
 
         internal static void Log(string kind, string text)
         {
-            Logs.Add(kind + ": " + text);
             if (kind != "Log" && kind != "Warning") Errors.Add(text);
             if (OnLog != null) OnLog(kind, text);
             else Console.WriteLine("[" + kind + "] " + text);

@@ -106,8 +106,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Host.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T GetComponent<T>()
         {
             foreach (Component c in components)
@@ -229,11 +227,6 @@ namespace UnityEngine
             Host.invokes.Add(new Host.Pending { Target = this, Method = methodName, Due = Time.time + time });
         }
 
-        public void CancelInvoke()
-        {
-            Host.invokes.RemoveAll(p => p.Target == this);
-        }
-
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Host.Find(GetType(), methodName, 0);
@@ -243,11 +236,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Host.Run(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Host.coroutines.RemoveAll(c => c.Owner == this);
         }
     }
 
@@ -367,8 +355,6 @@ namespace UnityEngine
             if (d.sqrMagnitude > 1e-9f) rotation = Quaternion.LookRotation(d);
         }
 
-        public void Translate(Vector3 v) { position += rotation * v; }
-
         /// <summary>
         /// Degrees about the local axes.
         /// </summary>
@@ -377,10 +363,5 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
-        }
     }
 }
