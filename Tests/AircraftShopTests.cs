@@ -202,6 +202,7 @@ public class AircraftShopTests : SceneTest
         Player.Wait(1);
         Assert.True(plane.speed > 10);
         Assert.True(Vector3.Distance(plane.transform.position, S.RadarRange.transform.position) < 2);
+        Assert.Equal(plane.transform.position, S.Camera.transform.position);
     }
 
     [Fact]
