@@ -66,6 +66,15 @@ public static class Program
                 Say("could not pass " + cp.name);
                 return false;
             }
+            // The first two pages are read and tapped away; Page3 stays up on the way to the airport.
+            for (int i = 0; i < 2; i++)
+            {
+                if (s.Pages[i].activeSelf)
+                {
+                    Player.Wait(0.5f);
+                    Host.Click(s.Pages[i]);
+                }
+            }
         }
         if (!Player.WaitUntil(() => s.Pages[3].activeInHierarchy, 10))
         {

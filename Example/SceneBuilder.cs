@@ -622,8 +622,8 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// The first-start lesson: its own mission (not under the MissionGroup, so no marker) and four
-    /// pages. Its checkpoints start awake, as the tutorial shows the first one in its Start.
+    /// The first-start lesson: its own mission (not under the MissionGroup, so no marker), five
+    /// lessons and four pages. Its checkpoints start awake, as the tutorial shows the first one in its Start.
     /// </summary>
     static void BuildTutorial(Scene s, Transform canvas)
     {
@@ -638,9 +638,11 @@ public static class SceneBuilder
             MakeCheckpoint("Lesson 0", mission.transform, new Vector3(0, 40, 300), true),
             MakeCheckpoint("Lesson 1", mission.transform, new Vector3(-200, 80, 800), true),
             MakeCheckpoint("Lesson 2", mission.transform, new Vector3(400, 80, 700), true),
-            MakeCheckpoint("Lesson 3", mission.transform, new Vector3(0, 0, 0), true)
+            MakeCheckpoint("Lesson 3", mission.transform, new Vector3(200, 60, 400), true),
+            MakeCheckpoint("Lesson 4", mission.transform, new Vector3(0, 0, 0), true)
         };
-        Checkpoint landing = s.TutorialMission.CheckPoints[3];
+        // Page3 shows once the fourth lesson is passed, so the landing is the fifth.
+        Checkpoint landing = s.TutorialMission.CheckPoints[4];
         landing.LocationType = CheckPointLocationType.Grounded;
         landing.GetComponent<SphereCollider>().radius = 60;
 

@@ -225,17 +225,18 @@ public class MissionTests : SceneTest, IDisposable
         Assert.False(S.HangarChecker.enabled);
         Assert.Equal(PlayState.Tutorial, GameHandler.State);
         Checkpoint[] lessons = S.TutorialMission.CheckPoints;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 4; i++)
         {
             Assert.True(Player.FlyThrough(lessons[i]));
             Assert.True(S.Pages[Math.Min(i, 1)].activeSelf);
         }
+        Assert.True(S.Pages[2].activeSelf);
         Player.FlyTo(new Vector3(0, 30, 0));
         Player.FlyTo(new Vector3(0, 30, -400));
-        Assert.True(lessons[3].gameObject.activeSelf);
-        Assert.True(Player.Land(lessons[3].transform.position));
+        Assert.True(lessons[4].gameObject.activeSelf);
+        Assert.True(Player.Land(lessons[4].transform.position));
         Assert.True(Player.WaitUntil(() => S.Pages[3].activeSelf, 3));
-        Assert.False(lessons[3].gameObject.activeSelf);
+        Assert.False(lessons[4].gameObject.activeSelf || S.Pages[2].activeSelf);
 
         Host.Click(S.TutorialEnd.gameObject);
         Player.Frame();
