@@ -247,7 +247,6 @@ public static class SceneBuilder
             spin.SpeedX = spin.SpeedZ = 0;
             spin.SpeedY = 90;
             PickUp p = coin.AddComponent<PickUp>();
-            p.ID = i;
             p.DisableOnDestroy = new MonoBehaviour[] { spin };
         }
 

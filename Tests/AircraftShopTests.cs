@@ -244,6 +244,19 @@ public class AircraftShopTests : SceneTest
         Player.Frame();
         Assert.Equal(0.5f, plane.inputAilerons_output, 3);
         Assert.Equal(0.5f, plane.inputElevator_output, 3);
+
+        // The stick and the aircraft state started while no aircraft is out wait for vehicle_set.
+        plane.gameObject.SetActive(false);
+        GameObject late = new GameObject("Late");
+        late.AddComponent<PlaneState>();
+        ATKTouchInputTranslator stick = late.AddComponent<ATKTouchInputTranslator>();
+        stick.ControlStick = S.Stick;
+        Player.Frame();
+        plane.gameObject.SetActive(true);
+        MessageDispatcher.SendMessage("vehicle_set");
+        Player.Frame();
+        Assert.Same(plane, stick.Airplane);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -347,6 +360,7 @@ public class AircraftShopTests : SceneTest
 
         Host.PressKey(KeyCode.Tab);
         Player.Frame();
+        Player.Frame();
         Assert.Equal(spawn, plane.transform.position);
         Assert.False(plane.isCrashed);
         Assert.Null(plane.transform.FindChild("CrashParticles"));
@@ -354,6 +368,7 @@ public class AircraftShopTests : SceneTest
         Player.Wait(1);
         Assert.True(plane.speed > 20);
         Host.PressKey(KeyCode.Tab);
+        Player.Frame();
         Player.Frame();
         Assert.Equal(spawn, plane.transform.position);
         Assert.Equal(0, plane.speed);

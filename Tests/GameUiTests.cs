@@ -16,7 +16,7 @@ public class GameUiTests : SceneTest
     public void APickupSpinsOutAfterTheAircraftPaysSlidesInTheCounterAndStaysGoneAfterARestart()
     {
         Start();
-        Transform coin = S.PickUps.transform.GetChild(0);
+        Transform coin = S.PickUps.transform.GetChild(1);
         Vector3 home = S.PickUpCounter.transform.localPosition;
         Assert.Equal("0/3", S.PickUpText.text);
         int jingles = Played("PickUp");
@@ -34,6 +34,7 @@ public class GameUiTests : SceneTest
 
         Restart();
         Assert.Equal(2, S.PickUps.transform.childCount);
+        Assert.Null(S.PickUps.transform.FindChild("PickUp 1"));
         Assert.Equal("1/3", S.PickUpText.text);
         Assert.Equal("00001500", S.CashText.text);
         Assert.Empty(Host.Errors);
@@ -305,6 +306,15 @@ public class GameUiTests : SceneTest
         Assert.Equal(TimeRecordStat.FASTER, S.Timer.CompareTime("01:59:99", "02:00:00"));
         Assert.Equal(TimeRecordStat.SLOWER, S.Timer.CompareTime("02:00:01", "02:00:00"));
         Assert.Equal(TimeRecordStat.TIED, S.Timer.CompareTime("02:00:00", "02.00.00"));
+
+        // A countdown reaching zero with no display listening to OnZero.
+        UnityEngine.Object.Destroy(S.Timer.GetComponent<TimerDisplayer>());
+        Timer countdown = new GameObject("Countdown").AddComponent<Timer>();
+        countdown.CountDown = true;
+        countdown.Time = 0.05f;
+        Player.Wait(0.2f);
+        Assert.Equal("00:00:00", countdown.GetTimeStamp());
+        Assert.Empty(Host.Errors);
     }
 
     static string SpriteOf(Component c)

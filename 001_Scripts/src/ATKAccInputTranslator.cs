@@ -21,6 +21,10 @@ public class ATKAccInputTranslator : MonoBehaviour {
         OnSetVehicle(null);
     }
 
+    void OnDestroy() {
+        MessageDispatcher.RemoveListener("vehicle_set", OnSetVehicle);
+    }
+
     void OnSetVehicle(IMessage rMessage) {
         GameObject g = GameObject.FindGameObjectWithTag("Player");
         if (g != null) {

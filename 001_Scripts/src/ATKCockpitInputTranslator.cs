@@ -34,6 +34,10 @@ public class ATKCockpitInputTranslator : MonoBehaviour {
         OnSetVehicle(null);
     }
 
+    void OnDestroy() {
+        MessageDispatcher.RemoveListener("vehicle_set", OnSetVehicle);
+    }
+
     void OnSetVehicle(IMessage rMessage) {
         GameObject g = GameObject.FindGameObjectWithTag("Player");
         if (g != null) {
@@ -53,7 +57,9 @@ public class ATKCockpitInputTranslator : MonoBehaviour {
 
     public void SwitchNitro(bool v) {
         Debug.Log(v);
-        // Uses Airplane without a null check, unlike Update.
+        if (Airplane == null) {
+            return;
+        }
         Airplane.kThrottle_ntr = (v) ? 1 : 0;
     }
 }

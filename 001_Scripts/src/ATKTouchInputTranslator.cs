@@ -17,15 +17,22 @@ public class ATKTouchInputTranslator : MonoBehaviour
 		OnSetVehicle(null);
     }
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("vehicle_set", OnSetVehicle);
+	}
+
 	private void OnSetVehicle(IMessage rMessage)
 	{
-		Airplane = GameObject.FindGameObjectWithTag("Player").GetComponent<GAircraft>();
+		GameObject go = GameObject.FindGameObjectWithTag("Player");
+		if (go != null)
+			Airplane = go.GetComponent<GAircraft>();
 	}
 
 
 	void Update ()
 	{		
-		if(ControlStick)
+		if(ControlStick && Airplane != null)
 		{
 			Airplane.inputAilerons_output = Normalize(ControlStick.delta.x);
 			Airplane.inputElevator_output = Normalize(-ControlStick.delta.y);

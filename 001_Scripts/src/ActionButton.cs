@@ -11,6 +11,12 @@ public class ActionButton : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("show_action_button", OnShowAction);
+		MessageDispatcher.RemoveListener("hide_action_button", OnHideAction);
+	}
+
     private void OnHideAction(IMessage rMessage)
     {
         gameObject.SetActive(false);

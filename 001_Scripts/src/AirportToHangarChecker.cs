@@ -20,6 +20,13 @@ public class AirportToHangarChecker:MonoBehaviour
         OnVehicleSet(null);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+        MessageDispatcher.RemoveListener("airport_exit", OnAirportExit);
+        MessageDispatcher.RemoveListener("airport_enter", OnAirportEnter);
+    }
+
     void OnAirportEnter(com.ootii.Messages.IMessage rMessage) {
         IsWithinPort = true;
     }

@@ -22,6 +22,11 @@ public class BlinkOnNoCash : MonoBehaviour {
 		graphic= (MaskableGraphic) GetComponent(typeof(MaskableGraphic));
 	}
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("no_cash", OnBlink);
+	}
+
 	void OnBlink(IMessage rMessage)
 	{
 		if (t != null && t.IsPlaying())

@@ -19,6 +19,11 @@ public class CashUpdater : MonoBehaviour {
 		// Registered in Awake so the listener exists before the first OnEnable or Start.
 		MessageDispatcher.AddListener("update_cash", OnUpdateCash);
 	}
+
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("update_cash", OnUpdateCash);
+	}
 	
 	void Start ()
 	{

@@ -30,17 +30,19 @@ public class Data{
 	public static void SaveProgress(PlayerProfile profile) {
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(Application.persistentDataPath+ "/PlayerProfile.dat");
-        bf.Serialize(file, profile);
-        file.Close();
+        using (FileStream file = File.Create(Application.persistentDataPath+ "/PlayerProfile.dat"))
+        {
+            bf.Serialize(file, profile);
+        }
     }
 
     public static void SaveObject(object obj, string fileName)
     {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + ".dat");
-        bf.Serialize(file, obj);
-        file.Close();
+        using (FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + ".dat"))
+        {
+            bf.Serialize(file, obj);
+        }
     }
 
     /// <summary>

@@ -18,6 +18,10 @@ public class DisplayAltitude : MonoBehaviour {
         OnVehicleSet(null);
 	}
 
+	void OnDestroy() {
+		MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+	}
+
 	void OnVehicleSet(IMessage rMessage) {
 		GameObject objPlayer = GameObject.FindGameObjectWithTag("Player");
 		if (objPlayer != null) {

@@ -17,6 +17,11 @@ public class DisplayNitro : MonoBehaviour {
 		airplane = GameObject.FindGameObjectWithTag("Player").GetComponent<GAircraft>();
 		MessageDispatcher.AddListener("vehicle_set", OnVehicleSet);
 	}
+
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+	}
 	
 	void OnVehicleSet(IMessage rMessage) {
 		airplane = GameObject.FindGameObjectWithTag("Player").GetComponent<GAircraft>();

@@ -65,6 +65,14 @@ public class GameHandler : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("new_mission_start", StartMission);
+        MessageDispatcher.RemoveListener("mission_exit", OnExit);
+        MessageDispatcher.RemoveListener("update_nitro", UpdateCraft);
+        MessageDispatcher.RemoveListener("airport_enter", OnAirportChange);
+    }
+
     /// <summary>
     /// Objects in Initialize are switched on for a tenth of a second and then off again, so their
     /// own start-up runs once before they are hidden.
@@ -209,16 +217,22 @@ public class GameHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The reset is only flagged elsewhere and carried out here so the aircraft is moved during a
-    /// physics step.
+    /// A key press lasts one frame, which may have no physics step, so it is read here.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Tab))
         {
             ResetLanePosition();
         }
+    }
 
+    /// <summary>
+    /// The reset is only flagged elsewhere and carried out here so the aircraft is moved during a
+    /// physics step.
+    /// </summary>
+    void FixedUpdate()
+    {
         if (resetLanePosition)
         {
             

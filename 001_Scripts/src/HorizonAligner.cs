@@ -15,6 +15,10 @@ public class HorizonAligner : MonoBehaviour {
 	    OnVehicleSet(null);
 	}
 
+	void OnDestroy() {
+		MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+	}
+
     void OnVehicleSet(com.ootii.Messages.IMessage rMessage) {
      var go = GameObject.FindGameObjectWithTag("Player");
      if (go != null)

@@ -21,6 +21,11 @@ public class InfoMessageDisplayer : MonoBehaviour {
 	void Start () {
 		com.ootii.Messages.MessageDispatcher.AddListener("on_info_message", OnMessage);
 	}
+
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("on_info_message", OnMessage);
+	}
 	
 	void OnMessage(com.ootii.Messages.IMessage rMessage)
 	{

@@ -8,11 +8,16 @@ public class MessageListener : MonoBehaviour
     public UnityEvent OnEvent;
 
     /// <summary>
-    /// Forwards the named message to the inspector-set UnityEvent; the listener is never removed.
+    /// Forwards the named message to the inspector-set UnityEvent until this component is destroyed.
     /// </summary>
     void Start()
     {
         MessageDispatcher.AddListener(Message ,OnMessage);
+    }
+
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener(Message, OnMessage);
     }
 
     void OnMessage(IMessage rMessage)

@@ -14,6 +14,12 @@ public class MissionGroup : MonoBehaviour
 	    MessageDispatcher.AddListener("show_all", OnShowAll);
 	}
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("hide_all", OnHideAll);
+		MessageDispatcher.RemoveListener("show_all", OnShowAll);
+	}
+
     void OnNoBlips(IMessage rMessage)
     {
         LockCheck = true;

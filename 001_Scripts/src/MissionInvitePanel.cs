@@ -22,6 +22,12 @@ public class MissionInvitePanel : MonoBehaviour {
 	    gameObject.SetActive(false);
 	}
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener(MissionEvents.MISSION_INVITE, OnInvite);
+		MessageDispatcher.RemoveListener(MissionEvents.MISSION_INVITE_HIDE, OnHideInvite);
+	}
+
     void OnHideInvite(IMessage rMessage)
     {
         gameObject.SetActive(false);

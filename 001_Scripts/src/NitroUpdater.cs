@@ -37,6 +37,11 @@ public class NitroUpdater : MonoBehaviour {
 		OnUpdateNitro(null);
 	}
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("update_nitro", OnUpdateNitro);
+	}
+
 	void OnUpdateNitro(com.ootii.Messages.IMessage rMessage)
 	{
 		currentValue = GameHandler.Profile.Nitro;

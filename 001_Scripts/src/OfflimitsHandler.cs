@@ -14,6 +14,11 @@ public class OfflimitsHandler : MonoBehaviour
         OnVehicleChange(null);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("vehicle_set", OnVehicleChange);
+    }
+
     GameObject player;
 
     void OnTriggerEnter(Collider c)

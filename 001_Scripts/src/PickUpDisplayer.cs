@@ -26,6 +26,11 @@ public class PickUpDisplayer : MonoBehaviour {
 		com.ootii.Messages.MessageDispatcher.AddListener("pick_up", OnPickUp);
 	}
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("pick_up", OnPickUp);
+	}
+
 	private int Total, Count;
 	
 	private bool isDisplaying;
@@ -66,6 +71,8 @@ public class PickUpDisplayer : MonoBehaviour {
 	
 	void OnOut()
 	{
+		// In place until the return starts, so a pickup meanwhile refreshes the hold.
+		isDisplaying = true;
 		if (tween != null && tween.IsPlaying()) tween.Kill();
 		// Returns to origin over 1 s after a 2 s hold. The text updates immediately, before the
 		// return starts.

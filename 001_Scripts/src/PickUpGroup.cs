@@ -49,6 +49,15 @@ public class PickUpGroup : MonoBehaviour
         {
             Check = new CheckList();
             Check.data = new bool[transform.childCount];
+            // A new list numbers the pickups too, so each one saves to its own slot.
+            for (int i = 0; i < Check.data.Length; i++)
+            {
+                PickUp p = transform.GetChild(i).GetComponent<PickUp>();
+                if (p != null)
+                {
+                    p.ID = i;
+                }
+            }
         }
 
         // The delay gives listeners a chance to subscribe before the first count is sent.

@@ -9,6 +9,11 @@ public class PinManager : MonoBehaviour
         MessageDispatcher.AddListener("mission_init", OnAddPin);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("mission_init", OnAddPin);
+    }
+
     /// <summary>
     /// Each mission_init message adds one pin, placed at the mission's world position.
     /// </summary>

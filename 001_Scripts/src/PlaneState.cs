@@ -23,6 +23,13 @@ public class PlaneState : MonoBehaviour
         OnVehicleSet(null);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+        MessageDispatcher.RemoveListener("airport_enter", OnAirPortEnter);
+        MessageDispatcher.RemoveListener("airport_exit", OnAirPortExit);
+    }
+
     void OnAirPortExit(IMessage rMessage)
     {
         isInAirport = false;
@@ -42,6 +49,11 @@ public class PlaneState : MonoBehaviour
 
     void Update()
     {
+        // No aircraft until a Player-tagged object is found, at start or on vehicle_set.
+        if (aircraft == null)
+        {
+            return;
+        }
         // The flag keeps the crash messages to one per crash; it clears once the aircraft is no
         // longer crashed.
         if( !hasCrashed && aircraft.isCrashed)

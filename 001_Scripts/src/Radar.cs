@@ -39,6 +39,13 @@ public class Radar : MonoBehaviour
         blips = new List<Blip>();
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("add", OnAddBlip);
+        MessageDispatcher.RemoveListener("remove", OnRemoveBlip);
+        MessageDispatcher.RemoveListener("vehicle_set", OnPlayerUpdate);
+    }
+
     void Start()
     {
         player = GameObject.FindGameObjectWithTag("Player").transform;

@@ -11,6 +11,7 @@ public class RadarRange : MonoBehaviour {
     private Rigidbody r;
     private SphereCollider s;
     public float SizeTo = 1600;
+    private Tween sweep;
 
     // Use this for initialization
     void Start() {
@@ -25,11 +26,17 @@ public class RadarRange : MonoBehaviour {
         OnSweep(null);
     }
 
+    void OnDestroy() {
+        MessageDispatcher.RemoveListener("vehicle_set", OnVehicleChange);
+        MessageDispatcher.RemoveListener("radar_sweep", OnSweep);
+    }
+
     void OnSweep(IMessage rMessage) {
-        // Resetting to zero first makes every sweep start at the player, even while an earlier
-        // tween is still running.
+        // An earlier sweep still running is killed and the radius reset, so every sweep starts at
+        // the player.
+        if (sweep != null) sweep.Kill();
         s.radius = 0;
-        DOTween.To(() => {
+        sweep = DOTween.To(() => {
             return s.radius;
         }, (float x)=> {
             s.radius = x;

@@ -21,6 +21,11 @@ public class RadarViewSwitch : MonoBehaviour {
         MessageDispatcher.AddListener("state_change", OnGameStateChange);
     }
 
+    void OnDestroy() {
+        MessageDispatcher.RemoveListener("empty", OnNoBlips);
+        MessageDispatcher.RemoveListener("state_change", OnGameStateChange);
+    }
+
     /// <summary>
     /// Assumes every "state_change" message is a GameStateMessageEvent; any other type makes ev
     /// null here.

@@ -32,6 +32,11 @@ public class Shop : MonoBehaviour
         loadPackData();
 
     }
+
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("update_nitro", OnNitroUpdate);
+    }
                                                                                            
     void loadPackData()
     {
@@ -118,8 +123,8 @@ public class Shop : MonoBehaviour
             return;
         }
 
-        // Five units cost 1000.
-        int price = 200 * Amount;
+        // At base 200, five units cost 1000.
+        int price = NitroBasePrice * Amount;
 
 
         if (price <= GameHandler.Profile.Cash)

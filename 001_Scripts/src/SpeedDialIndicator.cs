@@ -16,6 +16,11 @@ public class SpeedDialIndicator : MonoBehaviour {
         OnVehicleSet(null);
 	}
 
+	void OnDestroy()
+	{
+		MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+	}
+
     void OnVehicleSet(IMessage rMessage)
     {
         GameObject go = GameObject.FindGameObjectWithTag("Player");

@@ -19,6 +19,12 @@ public class StampMessage : MonoBehaviour {
         MessageDispatcher.AddListener("mission_complete", OnComplete);
         MessageDispatcher.AddListener("aircraft_crash", OnCrashed);
     }
+
+    void OnDestroy() {
+        MessageDispatcher.RemoveListener("failed_mission", OnFailed);
+        MessageDispatcher.RemoveListener("mission_complete", OnComplete);
+        MessageDispatcher.RemoveListener("aircraft_crash", OnCrashed);
+    }
     
     void OnCrashed(IMessage rMessage) {
         RewardContainer.SetActive(false);

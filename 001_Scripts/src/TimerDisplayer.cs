@@ -13,7 +13,7 @@ public class TimerDisplayer : MonoBehaviour {
         t = GetComponent<Text>();
         timer = GetComponent<Timer>();
 
-        // A static event, so it is not tied to this timer instance; OnDestroy takes the handler off again.
+        // A static event, so it is not tied to this timer instance; OnDestroy takes the handlers off again.
         Timer.OnZero += Timer_OnZero;
 
         MessageDispatcher.AddListener("time_event_start", OnStart);
@@ -25,6 +25,8 @@ public class TimerDisplayer : MonoBehaviour {
     void OnDestroy()
     {
         Timer.OnZero -= Timer_OnZero;
+        MessageDispatcher.RemoveListener("time_event_start", OnStart);
+        MessageDispatcher.RemoveListener("time_event_stop", OnStop);
     }
 
     void OnStop(IMessage rMessage)

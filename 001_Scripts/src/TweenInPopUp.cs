@@ -41,6 +41,11 @@ public class TweenInPopUp : MonoBehaviour {
         MessageDispatcher.AddListener(ListenTo, OnPopIn);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener(ListenTo, OnPopIn);
+    }
+
     void OnPopIn(IMessage rMessage)
     {
         // Ignored while sliding in. A message during the out delay or out slide starts a fresh
@@ -49,7 +54,8 @@ public class TweenInPopUp : MonoBehaviour {
         {
             return;
         }
-        
+        // The out delay or out slide still running is stopped, so only one tween moves the pop-up.
+        if (t != null) t.Kill();
         
         if (Local)
         {
@@ -74,7 +80,7 @@ public class TweenInPopUp : MonoBehaviour {
         }
         else
         {
-            t = transform.DOMove(origin, Duration).SetDelay(OutDelay);
+            t = transform.DOMove(origin, Duration).SetDelay(OutDelay).OnStart(OnOut);
         }
     }
     void OnOut()

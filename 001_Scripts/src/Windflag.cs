@@ -19,6 +19,10 @@ public class Windflag : MonoBehaviour {
         // found.
         OnVehicleSet(null);
 	}
+
+	void OnDestroy() {
+		com.ootii.Messages.MessageDispatcher.RemoveListener("vehicle_set", OnVehicleSet);
+	}
 	
 	void OnVehicleSet(com.ootii.Messages.IMessage rMessage) {
 		GameObject objPlayer = GameObject.FindGameObjectWithTag("Player");
