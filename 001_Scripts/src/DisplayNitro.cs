@@ -14,8 +14,8 @@ public class DisplayNitro : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		airplane = GameObject.FindGameObjectWithTag("Player").GetComponent<GAircraft>();
 		MessageDispatcher.AddListener("vehicle_set", OnVehicleSet);
+		OnVehicleSet(null);
 	}
 
 	void OnDestroy()
@@ -24,7 +24,9 @@ public class DisplayNitro : MonoBehaviour {
 	}
 	
 	void OnVehicleSet(IMessage rMessage) {
-		airplane = GameObject.FindGameObjectWithTag("Player").GetComponent<GAircraft>();
+		GameObject go = GameObject.FindGameObjectWithTag("Player");
+		if (go != null)
+			airplane = go.GetComponent<GAircraft>();
 	}
 	
 	private void ChangeDisplay()
@@ -42,6 +44,8 @@ public class DisplayNitro : MonoBehaviour {
 	
 	void Update()
 	{
+		if (airplane == null) return;
+
 		// Comparing ceilings means redraws and saves happen only when the count crosses a whole
 		// number.
 		if (Mathf.Ceil(currentValue) != Mathf.Ceil(airplane.inputThrottleNitroCount))

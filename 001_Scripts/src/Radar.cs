@@ -48,7 +48,7 @@ public class Radar : MonoBehaviour
 
     void Start()
     {
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        OnPlayerUpdate(null);
         rotator = this.transform.GetChild(0);
         // Taken from the inspector value of Ratio before any zoom is applied.
         InitRatio = Ratio;
@@ -56,7 +56,11 @@ public class Radar : MonoBehaviour
 
     void OnPlayerUpdate(IMessage rMessage)
     {
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        GameObject go = GameObject.FindGameObjectWithTag("Player");
+        if (go != null)
+        {
+            player = go.transform;
+        }
     }
 
     void OnRemoveBlip(IMessage e)
@@ -146,6 +150,10 @@ public class Radar : MonoBehaviour
 
     void Update()
     {
+        if (player == null)
+        {
+            return;
+        }
         rotator.localEulerAngles = new Vector3(0, 0, player.localEulerAngles.y);
         foreach (Blip t in blips)
         {

@@ -17,7 +17,7 @@ public class RadarRange : MonoBehaviour {
     void Start() {
         MessageDispatcher.AddListener("vehicle_set", OnVehicleChange);
         MessageDispatcher.AddListener("radar_sweep", OnSweep);
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        OnVehicleChange(null);
         r = GetComponent<Rigidbody>();
         s = GetComponent<SphereCollider>();
 
@@ -44,11 +44,17 @@ public class RadarRange : MonoBehaviour {
     }
 
     void OnVehicleChange(IMessage rMessage) {
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        GameObject go = GameObject.FindGameObjectWithTag("Player");
+        if (go != null) {
+            player = go.transform;
+        }
     }
 
     // Update is called once per frame
     void Update() {
+        if (player == null) {
+            return;
+        }
         // MovePosition keeps the collider on the current player every frame; player must be
         // re-found after a vehicle swap.
         r.MovePosition(player.position);

@@ -33,6 +33,7 @@ public class Windflag : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		if (player == null) return;
 
 		cloth.externalAcceleration = zone.windMain * wind.forward;
 		
