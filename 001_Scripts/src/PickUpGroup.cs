@@ -28,35 +28,28 @@ public class PickUpGroup : MonoBehaviour
             // A saved list of the wrong length is fitted to the child count. Added slots start
             // false, and extra slots are dropped.
             if (Check.data.Length < TotalCount || Check.data.Length > TotalCount) { System.Array.Resize(ref Check.data, TotalCount); }
-            PickUp p;
-            for (int i = 0; i < Check.data.Length; i++)
-            {
-                p = transform.GetChild(i).GetComponent<PickUp>();
-                if (p != null)
-                {
-                    p.ID = i;
-                }
-                if (Check.data[i])
-                {
-                    CollectedCount++;
-                    // The child is destroyed at the end of the frame, so indices stay valid during
-                    // this loop.
-                    Destroy(transform.GetChild(i).gameObject);
-                }
-            }
         }
         else
         {
             Check = new CheckList();
             Check.data = new bool[transform.childCount];
-            // A new list numbers the pickups too, so each one saves to its own slot.
-            for (int i = 0; i < Check.data.Length; i++)
+        }
+
+        // Loaded or new, the list numbers the pickups, so each one saves to its own slot.
+        PickUp p;
+        for (int i = 0; i < Check.data.Length; i++)
+        {
+            p = transform.GetChild(i).GetComponent<PickUp>();
+            if (p != null)
             {
-                PickUp p = transform.GetChild(i).GetComponent<PickUp>();
-                if (p != null)
-                {
-                    p.ID = i;
-                }
+                p.ID = i;
+            }
+            if (Check.data[i])
+            {
+                CollectedCount++;
+                // The child is destroyed at the end of the frame, so indices stay valid during
+                // this loop.
+                Destroy(transform.GetChild(i).gameObject);
             }
         }
 
