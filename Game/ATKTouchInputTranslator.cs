@@ -2,8 +2,7 @@ using UnityEngine;
 using com.ootii.Messages;
 
 /// <summary>
-/// Used to demonstrate the use of MessageDispatcher to pass messages instead of using
-/// direct event calls
+/// Turns the on-screen stick's delta into aileron and elevator input for the current aircraft.
 /// </summary>
 public class ATKTouchInputTranslator : MonoBehaviour
 {

@@ -17,7 +17,7 @@ public class AudioConfig : MonoBehaviour {
         com.ootii.Messages.MessageDispatcher.AddListener("mute_sound",OnMute);
         com.ootii.Messages.MessageDispatcher.AddListener("unmute_sound", OnUnMute);
         com.ootii.Messages.MessageDispatcher.AddListener("mute_music", OnMuteMusic);
-        com.ootii.Messages.MessageDispatcher.AddListener("unmute_music", OnUnMuteMUsic);     
+        com.ootii.Messages.MessageDispatcher.AddListener("unmute_music", OnUnMuteMusic);     
     }
 
     void CheckConfig() {
@@ -27,7 +27,7 @@ public class AudioConfig : MonoBehaviour {
         com.ootii.Messages.MessageDispatcher.RemoveListener("mute_sound", OnMute);
         com.ootii.Messages.MessageDispatcher.RemoveListener("unmute_sound", OnUnMute);
         com.ootii.Messages.MessageDispatcher.RemoveListener("mute_music", OnMuteMusic);
-        com.ootii.Messages.MessageDispatcher.RemoveListener("unmute_music", OnUnMuteMUsic);
+        com.ootii.Messages.MessageDispatcher.RemoveListener("unmute_music", OnUnMuteMusic);
     }
 
     void OnUnMute(com.ootii.Messages.IMessage e) {
@@ -40,7 +40,7 @@ public class AudioConfig : MonoBehaviour {
         CheckConfig();
     }
 
-    void OnUnMuteMUsic(com.ootii.Messages.IMessage e) {
+    void OnUnMuteMusic(com.ootii.Messages.IMessage e) {
         PlayerPrefs.SetInt("AudioConfig_Music",1);
         CheckConfig();
     }

@@ -35,7 +35,7 @@ public class DisplayNitro : MonoBehaviour {
 			
 			// Colour depends on child index. With 5 children, child 0 is pure Low and child 4 sits
 			// 80% of the way toward Full.
-			Color target = Color.Lerp(Low, Full, (float) i / (float) transform.childCount);
+			Color target = Color.Lerp(Low, Full, (float) i / transform.childCount);
 			
 			// A child is lit only when floor(value) reaches i+1, so 2.7 lights children 0 and 1.
 			transform.GetChild(i).GetComponent<Image>().color = ((i+1) > Mathf.Floor(currentValue)) ? Color.gray : target;

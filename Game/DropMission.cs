@@ -84,7 +84,7 @@ public class DropMission : IMissionHandler
             MessageDispatcher.SendMessage("on_package");
             // The crate is placed where the player is at the moment of the drop, not at the
             // checkpoint.
-            GameObject package = GameObject.Instantiate(PrefabManager.Instance.DropCrate) as GameObject;
+            GameObject package = GameObject.Instantiate(PrefabManager.Instance.DropCrate);
             package.transform.position = GameObject.FindGameObjectWithTag("Player").transform.position;
             Next();
         }

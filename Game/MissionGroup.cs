@@ -42,11 +42,9 @@ public class MissionGroup : MonoBehaviour
     public void OnShowHide(bool v)
     {
         isShowing = v;
-        Transform child = transform;
-
-        for (int i = 0; i < child.childCount; i++)
+        for (int i = 0; i < transform.childCount; i++)
         {
-            Transform c = child.GetChild(i);
+            Transform c = transform.GetChild(i);
             c.gameObject.SetActive(v);
 
             if (!v)

@@ -22,7 +22,7 @@ public class NitroUpdater : MonoBehaviour {
 		
 		for (int i=0; i < transform.childCount; i++) {
 			
-			Color target = Color.Lerp(Low, Full, (float) i / (float) transform.childCount);
+			Color target = Color.Lerp(Low, Full, (float) i / transform.childCount);
 			
 			transform.GetChild(i).GetComponent<Image>().color = ((i+1) > Mathf.Floor(currentValue)) ? Color.gray : target;
 		}

@@ -20,7 +20,7 @@ public class PinManager : MonoBehaviour
     void OnAddPin(IMessage rMessage)
     {
         var evt = rMessage as MissionMessageEvent;
-        var pin = Instantiate(PrefabManager.Instance.MissionPinPrefab) as GameObject;
+        var pin = Instantiate(PrefabManager.Instance.MissionPinPrefab);
         pin.transform.SetParent(transform, false);
         pin.transform.position = evt.MissionData.transform.position;
     }

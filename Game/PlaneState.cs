@@ -69,8 +69,7 @@ public class PlaneState : MonoBehaviour
                 var crashParticlesObj = (GameObject)Instantiate(CrashPartclesPrefab, Vector3.zero, Quaternion.identity);
                 // GameHandler's respawn finds and removes it by this name.
                 crashParticlesObj.name = "CrashParticles";
-                Transform crashParticlesTransform = crashParticlesObj.transform;
-                crashParticlesTransform.SetParent(aircraft.transform, false);
+                crashParticlesObj.transform.SetParent(aircraft.transform, false);
             }
         }
 

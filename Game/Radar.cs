@@ -72,21 +72,21 @@ public class Radar : MonoBehaviour
             return;
         }
 
-        Blip t = null;
+        Blip blip = null;
         for (int i = 0; i < blips.Count; i++)
         {
             if (blips[i].MarkID == evt.MarkID)
             {
-                t = blips[i];
+                blip = blips[i];
                 break;
             }
         }
-        if (t != null)
+        if (blip != null)
         {
-            ((CanvasGroup)t.GetComponent<CanvasGroup>()).DOFade(0, 1).OnComplete(() =>
+            blip.GetComponent<CanvasGroup>().DOFade(0, 1).OnComplete(() =>
             {
-                GameObject.Destroy(t.gameObject);
-                blips.Remove(t);
+                GameObject.Destroy(blip.gameObject);
+                blips.Remove(blip);
                 if (blips.Count == 0)
                 {
                     MessageDispatcher.SendMessage("empty");
@@ -99,7 +99,7 @@ public class Radar : MonoBehaviour
     {
         var evt = e as LandmarkMessageEvent;
 
-        var blip = GameObject.Instantiate(BlipPrefab) as GameObject;
+        var blip = GameObject.Instantiate(BlipPrefab);
         // Parented to the rotating child, so blip positions are relative to the player's heading.
         blip.transform.SetParent(this.transform.GetChild(0), false);
         var Img = blip.GetComponent<Image>();
@@ -155,10 +155,10 @@ public class Radar : MonoBehaviour
             return;
         }
         rotator.localEulerAngles = new Vector3(0, 0, player.localEulerAngles.y);
-        foreach (Blip t in blips)
+        foreach (Blip blip in blips)
         {
             Vector2 p = new Vector2(player.position.x, player.position.z);
-            Vector2 p2 = new Vector2(t.WorldPosition.x, t.WorldPosition.z);
+            Vector2 p2 = new Vector2(blip.WorldPosition.x, blip.WorldPosition.z);
             Vector3 dir = p2 - p;
             // Example: 3000 world units at Ratio 15 gives 200. With DisplayRadius 100, the scale
             // is 2 and the blip is pinned to the edge.
@@ -166,13 +166,13 @@ public class Radar : MonoBehaviour
 
             float d = distance / DisplayRadius;
             d = Mathf.Clamp(d, BlipMinScale, BlipMaxScale);
-            t.transform.localScale = new Vector3(d, d, 1);
+            blip.transform.localScale = new Vector3(d, d, 1);
 
             dir.Normalize();
             dir = dir * (distance > DisplayRadius ? DisplayRadius : distance);
-            t.transform.localPosition = dir;
+            blip.transform.localPosition = dir;
             // Counter-rotates the blip so its icon stays upright while the parent disc turns.
-            t.transform.localEulerAngles = new Vector3(0, 0, -player.localEulerAngles.y);
+            blip.transform.localEulerAngles = new Vector3(0, 0, -player.localEulerAngles.y);
         }
     }
 

@@ -31,7 +31,7 @@ public class RingMission : IMissionHandler
             checkpoint.ShowBeacon();
             checkpoint.Init();
 
-            var ring = GameObject.Instantiate(PrefabManager.Instance.RingPrefab) as GameObject;
+            var ring = GameObject.Instantiate(PrefabManager.Instance.RingPrefab);
             ring.transform.position = checkpoint.transform.position;
             RandomizeHeight(ring);
 

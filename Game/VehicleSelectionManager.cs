@@ -185,7 +185,7 @@ public class VehicleSelectionManager : MonoBehaviour {
             LastVehicle.SetActive(false);
         }
         // Spawns at the current airport's SpawnPoint child, which must exist.
-        GameObject g = (GameObject)Instantiate(vehicles.VehiclesPrefabs[LastSelectedValue]);
+        GameObject g = Instantiate(vehicles.VehiclesPrefabs[LastSelectedValue]);
         g.transform.position = GameHandler.CurrentAirport.transform.FindChild("SpawnPoint").position;
         g.transform.rotation = GameHandler.CurrentAirport.transform.FindChild("SpawnPoint").rotation;
         MessageDispatcher.SendMessage("update_nitro");

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 17: nitro shop, packs and store, hangar, flight and controls, HUD, airports and aircraft state.
+/// The nitro shop, packs and store, hangar, flight and controls, HUD, airports and aircraft state.
 /// </summary>
 public class AircraftShopTests : SceneTest
 {
