@@ -42,9 +42,8 @@ public class GameHandler : MonoBehaviour
 
     void Awake()
     {
-        // -1 keeps the screen from dimming while flying; Pause switches to -2 so the device may
-        // sleep again.
-        Screen.sleepTimeout = -1; 
+        // The screen does not dim while flying; Pause gives the device back its own sleep setting.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // A newer handler replaces the old one: the previous instance's object is destroyed so
         // only this one stays referenced by Instance.
@@ -181,14 +180,14 @@ public class GameHandler : MonoBehaviour
 
         Time.timeScale = 0.0f;
         MessageDispatcher.SendMessage(pe);
-        Screen.sleepTimeout = -2;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
 
     }
 
     public void Resume()
     {
         Time.timeScale = 1.0f;
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         PauseEvent pe = new PauseEvent();
         pe.isPaused = false;
@@ -202,12 +201,12 @@ public class GameHandler : MonoBehaviour
     /// </summary>
     void UpdateCraft(IMessage e)
     {
-        GameObject play = GameObject.FindWithTag("Player");
+        GameObject player = GameObject.FindWithTag("Player");
 
-        if (play != null)
+        if (player != null)
         {
-            GAircraft gccp = play.GetComponent<GAircraft>();
-            gccp.inputThrottleNitroCount = Profile.Nitro;
+            GAircraft aircraft = player.GetComponent<GAircraft>();
+            aircraft.inputThrottleNitroCount = Profile.Nitro;
         }
     }
 
@@ -236,20 +235,20 @@ public class GameHandler : MonoBehaviour
         if (resetLanePosition)
         {
             
-            GameObject play = GameObject.FindGameObjectWithTag("Player");
-            GAircraft gccp = play.GetComponent<GAircraft>();
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            GAircraft aircraft = player.GetComponent<GAircraft>();
             Transform spawn = CurrentAirport.transform.FindChild("SpawnPoint");
-            Transform cp = play.transform.FindChild("CrashParticles");
+            Transform crashParticles = player.transform.FindChild("CrashParticles");
 
             // Needs a "SpawnPoint" child under the current airport; crash particles are removed
             // after the move so no leftover effect stays on the respawned aircraft.
-            gccp.placeAt(spawn.gameObject, true, 0);
+            aircraft.placeAt(spawn.gameObject, true, 0);
 
-            if (cp != null)
+            if (crashParticles != null)
             {
-                Destroy(cp.gameObject);
+                Destroy(crashParticles.gameObject);
             }
-            gccp.ignore_check_simulation_broken();
+            aircraft.ignore_check_simulation_broken();
 
 
             resetLanePosition = false;

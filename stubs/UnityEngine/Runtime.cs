@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime services (Time, Input, Application, PlayerPrefs, Resources, Debug, Screen,
-// Gizmos, RenderSettings) and for the components that only keep the state set on them (audio, particles,
-// renderers, cloth, wind, canvas group): nothing renders or plays.
+// SleepTimeout, Gizmos, RenderSettings) and for the components that only keep the state set on them (audio,
+// particles, renderers, cloth, wind, canvas group): nothing renders or plays.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -139,6 +139,12 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
     }
 
     public static class Gizmos
