@@ -335,7 +335,7 @@ public static class SceneBuilder
         Mission m = g.AddComponent<Mission>();
         m.Type = type;
         m.Reward = reward;
-        m.Overrides = new CheckpointsOVerride[0];
+        m.Overrides = new CheckpointsOverride[0];
         Transform route = Obj(type + " Route", routes, Vector3.zero).transform;
         m.CheckPoints = new Checkpoint[checkpoints.Length];
         for (int i = 0; i < checkpoints.Length; i++)
@@ -631,7 +631,7 @@ public static class SceneBuilder
         GameObject mission = Obj("Tutorial Mission", root.transform, Vector3.zero);
         s.TutorialMission = s.Tutorial.TutorialMission = mission.AddComponent<Mission>();
         s.TutorialMission.Type = MissionType.None;
-        s.TutorialMission.Overrides = new CheckpointsOVerride[0];
+        s.TutorialMission.Overrides = new CheckpointsOverride[0];
         s.TutorialMission.CheckPoints = new[]
         {
             MakeCheckpoint("Lesson 0", mission.transform, new Vector3(0, 40, 300), true),

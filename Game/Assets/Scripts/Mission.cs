@@ -22,7 +22,7 @@ namespace Assets.Scripts
 }
 
 [Serializable]
-public class CheckpointsOVerride
+public class CheckpointsOverride
 {
     public CheckPointLocationType Location;
     public CheckPointType Type;
@@ -37,7 +37,7 @@ public class Mission : MonoBehaviour
     const string MissionConst = "Mission";
     public MissionType Type;
     public Checkpoint[] CheckPoints;
-    public CheckpointsOVerride [] Overrides;
+    public CheckpointsOverride [] Overrides;
     public int Reward = 500;
     public bool Timer;
     public int Time;
